@@ -4,7 +4,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -67,20 +66,20 @@ public static class Program
         shop.audioFX = panel.AddComponent<AudioSource>();
         shop.title = new GameObject("Title");
         shop.title.SetActive(false);
-        foreach (FieldInfo field in ButtonFields())
+        foreach (string name in ButtonNames())
         {
-            Button button = new GameObject(field.Name, panel.transform).AddComponent<Button>();
+            Button button = new GameObject(name, panel.transform).AddComponent<Button>();
             button.gameObject.AddComponent<Image>();
-            field.SetValue(shop, button);
-            if (field.Name.EndsWith("GET"))
+            typeof(ShopManager).GetField(name).SetValue(shop, button);
+            if (name.EndsWith("GET"))
             {
                 button.interactable = false;
             }
-            else if (field.Name.EndsWith("SET"))
+            else if (name.EndsWith("SET"))
             {
-                button.interactable = field.Name == "standardBtnSET";
+                button.interactable = name == "standardBtnSET";
                 new GameObject("Text", button.transform);
-                new GameObject("Equipped", button.transform).SetActive(field.Name == "standardBtnSET");
+                new GameObject("Equipped", button.transform).SetActive(name == "standardBtnSET");
             }
         }
         shop.startBtn.image.enabled = false;
@@ -99,7 +98,7 @@ public static class Program
     // Clicks a ShopManager button by its field name, as the UI does: only when it can be clicked.
     public static bool Click(string name)
     {
-        Button button = typeof(ShopManager).GetField(name)?.GetValue(shop) as Button;
+        Button button = FindButton(name);
         if (button == null || !Clickable(button))
         {
             return false;
@@ -110,11 +109,23 @@ public static class Program
 
     public static string Describe()
     {
-        string equipped = string.Join(" ", ButtonFields().Where(f => f.Name.EndsWith("SET") && Get(f).transform.Find("Equipped").gameObject.activeInHierarchy).Select(f => f.Name));
-        string clickable = string.Join(" ", ButtonFields().Where(f => Clickable(Get(f))).Select(f => f.Name));
+        string equipped = string.Join(" ", Equipped());
+        string clickable = string.Join(" ", ButtonNames().Where(n => Clickable(FindButton(n))));
         string enemyState = enemy == null ? "gone" : $"at {enemy.transform.position} rotation {enemy.transform.rotation} collider {(enemy.GetComponent<CapsuleCollider2D>().enabled ? "on" : "off")}";
         return $"Stars {PlayerPrefs.GetInt("Stars")} PlayerSphere {PlayerPrefs.GetInt("PlayerSphere")} equipped {equipped} ShowShopPanel {shop.GetComponent<Animator>().GetBool("ShowShopPanel")} title {(shop.title.activeInHierarchy ? "shown" : "hidden")} start image {(shop.startBtn.image.enabled ? "on" : "off")}\n"
             + $"  clickable: {clickable}\n  enemy {enemyState} score {ScoreManager.instance.score}";
+    }
+
+    // A ShopManager button by its field name, or null.
+    public static Button FindButton(string name)
+    {
+        return typeof(ShopManager).GetField(name)?.GetValue(shop) as Button;
+    }
+
+    // The SET buttons that show their "Equipped" label.
+    public static string[] Equipped()
+    {
+        return ButtonNames().Where(n => n.EndsWith("SET") && FindButton(n).transform.Find("Equipped").gameObject.activeInHierarchy).ToArray();
     }
 
     private static void SendToAll(string methodName)
@@ -130,13 +141,8 @@ public static class Program
         return button.interactable && button.image.enabled && button.gameObject.activeInHierarchy;
     }
 
-    private static Button Get(FieldInfo field)
+    private static string[] ButtonNames()
     {
-        return (Button)field.GetValue(shop);
-    }
-
-    private static FieldInfo[] ButtonFields()
-    {
-        return typeof(ShopManager).GetFields().Where(f => f.FieldType == typeof(Button)).ToArray();
+        return typeof(ShopManager).GetFields().Where(f => f.FieldType == typeof(Button)).Select(f => f.Name).ToArray();
     }
 }

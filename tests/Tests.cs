@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // One class: the scene, PlayerPrefs and ScoreManager.instance are shared, so the tests run one at a time.
@@ -8,19 +7,9 @@ public class Tests
 {
     private static readonly string[] Skins = { "standard", "star", "gSkull", "eye", "vSkull", "ySkull" };
 
-    private static Button Btn(string name)
-    {
-        return (Button)typeof(ShopManager).GetField(name).GetValue(Program.shop);
-    }
-
-    private static string[] Equipped()
-    {
-        return Skins.Where(s => Btn(s + "BtnSET").transform.Find("Equipped").gameObject.activeInHierarchy).ToArray();
-    }
-
     private static bool[] GetButtonsOn()
     {
-        return Skins.Skip(1).Select(s => Btn(s + "BtnGET").interactable).ToArray();
+        return Skins.Skip(1).Select(s => Program.FindButton(s + "BtnGET").interactable).ToArray();
     }
 
     [Theory]
@@ -34,7 +23,7 @@ public class Tests
     public void OpenShopShowsTheSavedSkinsLabel(int playerSphere, string shown)
     {
         Program.LoadScene("PlayerSphere=" + playerSphere);
-        Assert.Equal(new[] { shown }, Equipped());
+        Assert.Equal(new[] { shown + "BtnSET" }, Program.Equipped());
     }
 
     [Fact]
@@ -58,8 +47,8 @@ public class Tests
         Program.LoadScene("Stars=500", "STARSPHERE=1", "GSKULLSPHERE=1", "EYESPHERE=1", "VSKULLSPHERE=1", "YSKULLSPHERE=1");
         foreach (string skin in Skins.Skip(1))
         {
-            Assert.False(Btn(skin + "BtnGET").gameObject.activeInHierarchy);
-            Assert.False(Btn(skin + "BtnSET").transform.Find("Text").gameObject.activeInHierarchy);
+            Assert.False(Program.FindButton(skin + "BtnGET").gameObject.activeInHierarchy);
+            Assert.False(Program.FindButton(skin + "BtnSET").transform.Find("Text").gameObject.activeInHierarchy);
             Assert.True(Program.Click(skin + "BtnSET"));
         }
     }
@@ -88,7 +77,7 @@ public class Tests
         {
             Assert.True(Program.Click(Skins[i] + "BtnSET"));
             Assert.Equal(i, PlayerPrefs.GetInt("PlayerSphere"));
-            Assert.Equal(new[] { Skins[i] }, Equipped());
+            Assert.Equal(new[] { Skins[i] + "BtnSET" }, Program.Equipped());
         }
         Assert.Equal(Skins.Length, Program.shop.audioFX.plays);
     }
