@@ -202,7 +202,7 @@ public class ShopManager : MonoBehaviour
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.STAR);
         // GameObject.Find only returns active objects, so this finds the label currently shown. It
         // must run before the new label is shown, or Find could pick up the new one.
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         starBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
 
@@ -210,35 +210,35 @@ public class ShopManager : MonoBehaviour
     {
         audioFX.Play();
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.GSKULL);
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         gSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
     void VSkullSphereSelect()
     {
         audioFX.Play();
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.VSKULL);
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         vSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
     void EyeSphereSelect()
     {
         audioFX.Play();
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.EYE);
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         eyeBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
     void YSkullSphereSelect()
     {
         audioFX.Play();
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.YSKULL);
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         ySkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
     void StandardSphereSelect()
     {
         audioFX.Play();
         PlayerPrefs.SetInt("PlayerSphere", (int)Player.STANDARD);
-        GameObject.Find("Equipped").gameObject.SetActive(false);
+        GameObject.Find("Equipped").SetActive(false);
         standardBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
     }
 
@@ -249,27 +249,27 @@ public class ShopManager : MonoBehaviour
         switch (PlayerPrefs.GetInt("PlayerSphere"))
         {
             case ((int)Player.STANDARD):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 standardBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
             case ((int)Player.STAR):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 starBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
             case ((int)Player.GSKULL):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 gSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
             case ((int)Player.EYE):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 eyeBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
             case ((int)Player.VSKULL):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 vSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
             case ((int)Player.YSKULL):
-                GameObject.Find("Equipped").gameObject.SetActive(false);
+                GameObject.Find("Equipped").SetActive(false);
                 ySkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
         }
