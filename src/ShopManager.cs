@@ -248,27 +248,27 @@ public class ShopManager : MonoBehaviour
         // If the saved value matches no case, no label is changed.
         switch (PlayerPrefs.GetInt("PlayerSphere"))
         {
-            case ((int)Player.STANDARD):
+            case (int)Player.STANDARD:
                 GameObject.Find("Equipped").SetActive(false);
                 standardBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
-            case ((int)Player.STAR):
+            case (int)Player.STAR:
                 GameObject.Find("Equipped").SetActive(false);
                 starBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
-            case ((int)Player.GSKULL):
+            case (int)Player.GSKULL:
                 GameObject.Find("Equipped").SetActive(false);
                 gSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
-            case ((int)Player.EYE):
+            case (int)Player.EYE:
                 GameObject.Find("Equipped").SetActive(false);
                 eyeBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
-            case ((int)Player.VSKULL):
+            case (int)Player.VSKULL:
                 GameObject.Find("Equipped").SetActive(false);
                 vSkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;
-            case ((int)Player.YSKULL):
+            case (int)Player.YSKULL:
                 GameObject.Find("Equipped").SetActive(false);
                 ySkullBtnSET.transform.Find("Equipped").gameObject.SetActive(true);
                 break;

@@ -30,7 +30,7 @@ public class SimpleEnemy : MonoBehaviour
 
 
             //distance between sphere and enemy
-            distance = Vector2.Distance(transform.position, (lightSphere.transform.position));
+            distance = Vector2.Distance(transform.position, lightSphere.transform.position);
 
             //rotate/define enemy direction
             angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90f;
